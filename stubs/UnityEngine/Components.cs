@@ -122,7 +122,7 @@ namespace UnityEngine
         public float radius = 1f;
         public float startSpeed = 5f;
         public int particleCount;
-        [NonSerialized] double m_PlayedAt = double.NegativeInfinity;
+        [NonSerialized] double? m_PlayedAt;
         [NonSerialized] Dictionary<GameObject, List<ParticleCollisionEvent>> m_HitsByObject;
 
         internal Dictionary<GameObject, List<ParticleCollisionEvent>> m_Hits
@@ -168,7 +168,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float pitch = 1f;
-        [NonSerialized] double m_PlayedAt = double.NegativeInfinity;
+        [NonSerialized] double? m_PlayedAt;
 
         public void Play() { m_PlayedAt = Time.s_Time; }
         public bool isPlaying { get { return clip != null && Time.s_Time - m_PlayedAt < clip.length; } }
