@@ -175,6 +175,9 @@ namespace Example
             Sphere(body, 0.5f);
             Sphere(body, 0.6f, true);
             body.AddComponent<CharacterRigidBody>().m_Character = c;
+            GameObject trigger = Obj("Trigger", root.transform, 0f, 1f, 0f);
+            Sphere(trigger, 0.6f, true);
+            trigger.AddComponent<TriggerContamination>();
 
             c.m_SymptomRoot = Obj("Symptoms", root.transform).transform;
             c.m_Canvas = Obj("Canvas", root.transform, 0f, 2.2f, 0f).transform;

@@ -31,12 +31,19 @@ public class CameraManager : MonoBehaviour
 
     void Start()
     {
-		
+		// Pose de jeu: celle de m_Camera; pose de menu: celle de m_CameraStart
+		m_CamEndPos = m_Camera.transform.localPosition;
+		m_CamEndRot = m_Camera.transform.localRotation;
+		m_CamStartPos = m_CameraStart.transform.localPosition;
+		m_CamStartRot = m_CameraStart.transform.localRotation;
+
+		StartCoroutine(AnimateCameraDown(m_CamStartPos, m_CamStartRot, m_CamEndPos, m_CamEndRot, m_CamAnimDuration, m_CamAnimCurve));
 	}
 
 	public void SetCameraMenuPos()
     {
-        
+        // Retour a la pose de menu depuis la pose courante
+        StartCoroutine(AnimateCameraDown(m_Camera.transform.localPosition, m_Camera.transform.localRotation, m_CamStartPos, m_CamStartRot, m_CamAnimDuration, m_CamAnimCurve));
     }
 
 

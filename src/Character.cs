@@ -129,6 +129,10 @@ public class Character : MonoBehaviour
         m_RigidBodies = GetComponentsInChildren<Rigidbody>();
 
         m_PustuleLocations = GetComponentsInChildren<PustuleLocation>();
+        foreach (TriggerContamination trigger in GetComponentsInChildren<TriggerContamination>())
+        {
+            trigger.Initalize(this);
+        }
 
         // Needs m_RigidBodies, so it must come after GetComponentsInChildren. It makes every body
         // kinematic and enables the animator.
@@ -205,7 +209,7 @@ public class Character : MonoBehaviour
     {
         // Keeps exactly one custom object active. One body material is shared across every skinned
         // renderer, so no per-renderer copy is made.
-        int custom = (int)(Random.value * m_CustomObjects.Length);
+        int custom = Random.Range(0, m_CustomObjects.Length);
         for (int i = 0; i < m_CustomObjects.Length; i++)
         {
             GameObject custonObject = m_CustomObjects[i];
@@ -216,7 +220,7 @@ public class Character : MonoBehaviour
         }
 
         SkinnedMeshRenderer[] renderers = GetComponentsInChildren<SkinnedMeshRenderer>();
-        int customMaterialID = (int)(Random.value * m_CustomBodyMaterials.Length);
+        int customMaterialID = Random.Range(0, m_CustomBodyMaterials.Length);
         Material customMaterial = m_CustomBodyMaterials[customMaterialID];
 
         foreach(Renderer renderer in renderers)
@@ -676,7 +680,7 @@ public class Character : MonoBehaviour
             }
         }
 
-        int randomIndex = (int)(Random.value * locations.Count);
+        int randomIndex = Random.Range(0, locations.Count);
 
         if (locations.Count > 0)
             return locations[randomIndex];

@@ -142,8 +142,7 @@ public class Main : MonoBehaviour
 
 		if (availableSymptomInfos.Count > 0)
 		{
-			// Random.value can return 1, which would index one past the end of the list.
-			int randomId = (int)(UnityEngine.Random.value * availableSymptomInfos.Count);
+			int randomId = UnityEngine.Random.Range(0, availableSymptomInfos.Count);
 			return availableSymptomInfos[randomId];
 		}
 		else

@@ -55,8 +55,7 @@ public class SymptomCouleur : Symptom
 
 	private Color GetRandomColor()
 	{
-		// Random.value can be exactly 1, which would index one past the end of m_Colors.
-		int colorId = (int)(UnityEngine.Random.value * m_Colors.Length);
+		int colorId = UnityEngine.Random.Range(0, m_Colors.Length);
 		return m_Colors[colorId];
 	}
 }

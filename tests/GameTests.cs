@@ -123,12 +123,19 @@ public class GameTests
         Assert.True(Vector3.Distance(bob.transform.position, david.transform.position) < 1f);
     }
 
+    static void TouchAlice()
+    {
+        Character alice = Get("Alice");
+        for (int i = 0; i < 120 && alice.m_State == State.Sane; i++) Engine.Frame(KeyCode.RightArrow);
+    }
+
     [Fact]
     public void TouchingASaneCharacterMakesItTheNewHost()
     {
         StartGame();
         Character bob = Host, alice = Get("Alice");
-        for (int i = 0; i < 120 && alice.m_State == State.Sane; i++) Engine.Frame(KeyCode.RightArrow);
+        Object.Destroy(bob.GetComponentInChildren<TriggerContamination>());
+        TouchAlice();
         Assert.Same(alice, Host);
         Assert.Equal((State.Player, State.Contanimated, 1), (alice.m_State, bob.m_State, Main.instance.m_TotalKills));
         Assert.Equal(19.5f, alice.m_LifeDuration, 3);
@@ -138,6 +145,15 @@ public class GameTests
         Assert.True(bob.m_Animator.GetBool("Zombie"));
         Symptom toux = Assert.Single(alice.m_Symptoms);
         Assert.Equal(("SymptomToux", 1), (toux.name, toux.m_Generation));
+    }
+
+    [Fact]
+    public void TheTriggerContaminationChildContaminatesToo()
+    {
+        StartGame();
+        Object.Destroy(Host.GetComponentInChildren<CharacterRigidBody>());
+        TouchAlice();
+        Assert.Same(Get("Alice"), Host);
     }
 
     [Fact]
@@ -260,6 +276,22 @@ public class GameTests
         Run(1);
         Run(1, KeyCode.P);
         Assert.True(rig.m_PostProcessing.enabled);
+    }
+
+    [Fact]
+    public void CameraComesDownAtStartAndGoesBackUpAtGameOver()
+    {
+        StartGame();
+        Transform camera = CameraManager.instance.m_Camera.transform;
+        Vector3 play = new Vector3(0f, 8f, -8f), menu = CameraManager.instance.m_CameraStart.transform.localPosition;
+        Assert.True(camera.localPosition.y > play.y);
+        Run(120);
+        Assert.True(Vector3.Distance(play, camera.localPosition) < 1e-4f);
+        Host.m_LifeTime = Host.m_LifeDuration;
+        Run(60);
+        Assert.InRange(camera.localPosition.y, play.y + 1f, menu.y - 1f);
+        Run(61);
+        Assert.True(Vector3.Distance(menu, camera.localPosition) < 1e-4f);
     }
 
     [Fact]
