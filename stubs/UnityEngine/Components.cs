@@ -74,7 +74,7 @@ namespace UnityEngine
         public bool isTrigger;
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Acceleration }
 
     // No simulation: forces and torques change the velocities, bodies are not moved.
     public class Rigidbody : Component
@@ -98,13 +98,7 @@ namespace UnityEngine
 
         Vector3 Change(Vector3 v, ForceMode mode)
         {
-            switch (mode)
-            {
-                case ForceMode.Acceleration: return v * Time.deltaTime;
-                case ForceMode.Impulse: return v / mass;
-                case ForceMode.VelocityChange: return v;
-                default: return v * Time.deltaTime / mass;
-            }
+            return mode == ForceMode.Acceleration ? v * Time.deltaTime : v * Time.deltaTime / mass;
         }
     }
 
@@ -152,7 +146,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { Values[name] = value; }
         public void SetBool(string name, bool value) { Values[name] = value; }
         public void SetTrigger(string name) { Values[name] = true; }
-        public float GetFloat(string name) { return Values.TryGetValue(name, out object v) ? (float)v : 0f; }
         /// <summary>Also tells whether a trigger was set.</summary>
         public bool GetBool(string name) { return Values.TryGetValue(name, out object v) && (bool)v; }
     }
@@ -193,16 +186,14 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
         public Color color = Color.white;
         Dictionary<int, float> m_Floats = new Dictionary<int, float>();
 
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
 
         public Material(Material source)
         {
             name = source.name;
-            shader = source.shader;
             color = source.color;
             m_Floats = new Dictionary<int, float>(source.m_Floats);
         }

@@ -43,8 +43,8 @@ namespace UnityEngine
             s_Overlaps.Clear();
             s_PendingScene = -1;
             s_Frame = 0;
-            Input.SetKeys(null);
-            Input.SetKeys(null);
+            Input.SetKeys(null); // no key held now,
+            Input.SetKeys(null); // nor the frame before
             Application.isPlaying = false;
             Application.isEditor = false;
             Application.quitRequested = false;
