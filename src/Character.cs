@@ -231,8 +231,8 @@ public class Character : MonoBehaviour
     }
 
     /// <summary>
-    /// The state-specific update runs first. Orientation, debug canvas and animator speed follow
-    /// every frame in every state.
+    /// The state-specific update runs first and turns a living character. Debug canvas and animator
+    /// speed follow every frame in every state.
     /// </summary>
     void Update()
     {
@@ -253,7 +253,6 @@ public class Character : MonoBehaviour
             default:
                 break;
         }
-        UpdateOrientation();
         UpdateCanvas();
         UpdateSpeed();
     }
@@ -272,7 +271,7 @@ public class Character : MonoBehaviour
     {
         Vector3 movementDir = transform.position - m_PreviousPos;
         m_PreviousPos = transform.position;
-        float speed = Mathf.Clamp01(movementDir.magnitude * m_SpeedAnimatorMultiplier * Time.deltaTime);
+        float speed = Mathf.Clamp01(movementDir.magnitude * m_SpeedAnimatorMultiplier / Time.deltaTime);
         m_CurrentAnimatorSpeed = Mathf.Lerp(m_CurrentAnimatorSpeed, speed, 0.2f);
         m_Animator.SetFloat("Speed", m_CurrentAnimatorSpeed);
     }
@@ -511,6 +510,7 @@ public class Character : MonoBehaviour
 
         contaminatedCharacter.m_State = CharacterState.Player;
         contaminatedCharacter.m_NavMeshAgent.velocity = Vector3.zero;
+        contaminatedCharacter.m_NavMeshAgent.isStopped = true;
         contaminatedCharacter.m_LifeDuration = GetLifeDuration();
         contaminatedCharacter.m_PlayerAccelBonus = m_PlayerAccelBonus;
 
@@ -552,9 +552,9 @@ public class Character : MonoBehaviour
         }
 
         //Mutation
-        int mutationGen = Main.instance.m_MinSymptomGenToMute + (int)((Main.instance.m_MaxSymptomGenToMute - Main.instance.m_MinSymptomGenToMute) * Random.value);
+        int mutationGen = Random.Range(Main.instance.m_MinSymptomGenToMute, Main.instance.m_MaxSymptomGenToMute);
         // Mutation needs every transmitted symptom older than a random threshold. With min 2 and
-        // max 5 the truncation gives 2 to 4.
+        // max 5 the draw gives 2 to 4.
         if (lowestSymtomGen > mutationGen)
         {
             // Chosen using the old host's symptoms. The mutated symptom starts at generation 0.

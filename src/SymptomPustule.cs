@@ -79,7 +79,7 @@ public class SymptomPustule : Symptom
 		Pustule pustule = go.GetComponent<Pustule>();
 
 		PustuleLocation pl = m_Character.GetRandomPustuleLocation();
-		// With no location the new pustule is left unparented and never grows.
+		// With no location the new pustule is destroyed.
 		if (pl != null)
 		{
 			pustule.transform.SetParent(pl.transform);
@@ -89,6 +89,10 @@ public class SymptomPustule : Symptom
 			pustule.Initialize(this);
 
 			pustule.GrowPustule();
+		}
+		else
+		{
+			GameObject.Destroy(go);
 		}
 	}
 

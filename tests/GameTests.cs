@@ -145,6 +145,9 @@ public class GameTests
         Assert.True(bob.m_Animator.GetBool("Zombie"));
         Symptom toux = Assert.Single(alice.m_Symptoms);
         Assert.Equal(("SymptomToux", 1), (toux.name, toux.m_Generation));
+        Vector3 at = alice.transform.position;
+        Run(60);
+        Assert.Equal(at, alice.transform.position);
     }
 
     [Fact]
@@ -331,7 +334,8 @@ public class GameTests
         for (int i = 0; i < 4; i++) symptom.AddPustule();
         Assert.All(alice.m_PustuleLocations, l => Assert.Equal(1, l.transform.childCount));
         Assert.Null(alice.GetRandomPustuleLocation());
-        Assert.Single(Object.FindObjectsOfType<Pustule>(), p => p.transform.parent == null);
+        Run(1);
+        Assert.DoesNotContain(Object.FindObjectsOfType<Pustule>(), p => p.transform.parent == null);
     }
 
     [Fact]
