@@ -184,7 +184,7 @@ public class Character : MonoBehaviour
     public void AddSymptom(SymptomInfo symptomInfo, int generation)
     {
         GameObject prefab = symptomInfo.m_Prefab;
-        GameObject go = GameObject.Instantiate(prefab) as GameObject;
+        GameObject go = GameObject.Instantiate(prefab);
         Symptom symptom = go.GetComponent<Symptom>();
         symptom.transform.SetParent(m_SymptomRoot);
         symptom.transform.localPosition = Vector3.zero;
@@ -538,7 +538,7 @@ public class Character : MonoBehaviour
             {
                 int generation = symptom.m_Generation + 1;
                 contaminatedCharacter.AddSymptom(Main.instance.GetSymptomInfoBySymptom(symptom), generation);
-                lowestSymtomGen = (int)Mathf.Min(lowestSymtomGen, generation);
+                lowestSymtomGen = Mathf.Min(lowestSymtomGen, generation);
             }
             else
             {
@@ -724,7 +724,7 @@ public class Character : MonoBehaviour
             SymptomPustule symptomPustule = GetComponentInChildren<SymptomPustule>();
             if (symptomPustule != null) symptomPustule.PlaySoundSquish();
 
-            GameObject pusGO = GameObject.Instantiate(m_PusPrefab) as GameObject;
+            GameObject pusGO = GameObject.Instantiate(m_PusPrefab);
             ParticleSystem pusParticle = pusGO.GetComponent<ParticleSystem>();
             pusParticle.transform.position = pustule.transform.position;
             pusParticle.transform.rotation = Quaternion.LookRotation(-transform.forward, Vector3.up);
