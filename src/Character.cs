@@ -527,11 +527,7 @@ public class Character : MonoBehaviour
 
         foreach (Symptom symptom in m_Symptoms)
         {
-            bool willTransmit = false;
-
-            willTransmit = Random.value < symptom.m_TransmitChance;
-
-            
+            bool willTransmit = Random.value < symptom.m_TransmitChance;
 
             // Each symptom rolls its own chance. A passed-on copy is one generation older.
             if (willTransmit)

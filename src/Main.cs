@@ -77,22 +77,22 @@ public class Main : MonoBehaviour
 
 			// get stuffed
 			GameObject characterGameObject = GameObject.Instantiate(m_CharacterPrefab);
-			Character m_Character = characterGameObject.GetComponent<Character>();
-			m_Character.transform.SetParent(m_CharactersRoot);
-			m_Character.transform.position = placement.transform.position;
-			m_Character.transform.rotation = placement.transform.rotation;
-			m_Character.transform.localScale = Vector3.one;
+			Character character = characterGameObject.GetComponent<Character>();
+			character.transform.SetParent(m_CharactersRoot);
+			character.transform.position = placement.transform.position;
+			character.transform.rotation = placement.transform.rotation;
+			character.transform.localScale = Vector3.one;
 			// For example "BobPlacement" gives a character named "Bob".
-			m_Character.name = placement.name.Replace("Placement", string.Empty);
+			character.name = placement.name.Replace("Placement", string.Empty);
 
 			// All healthy nor;
-			m_Character.m_State = Character.CharacterState.Sane;
+			character.m_State = Character.CharacterState.Sane;
 
 			// If no placement matches the starting one, m_StartingCharacter stays null and Start
 			// fails.
 			if (placement == m_StartingCharacterPlacement)
 			{
-				m_StartingCharacter = m_Character;
+				m_StartingCharacter = character;
 			}
 		}
 	}

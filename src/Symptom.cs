@@ -14,9 +14,6 @@ public class Symptom : MonoBehaviour
 
 	// Génération du terrible Virus
 	public int m_Generation;
-    /// <summary>
-    /// Update is public virtual so that subclasses extend it by calling base.Update.
-    /// </summary>
     public float m_TransmitChance = 1;
 
 	#region OVERRIDE
@@ -27,6 +24,9 @@ public class Symptom : MonoBehaviour
 		m_CharacterVisual = characterVisual;
 	}
 
+	/// <summary>
+	/// Update is public virtual so that subclasses extend it by calling base.Update.
+	/// </summary>
 	public virtual void Update()
 	{
 		

@@ -23,7 +23,7 @@ public class TestNavMeshPlayer : MonoBehaviour
 
 			NavMeshHit navMeshHit;
 			// The area name must exist in the navigation settings, or the mask becomes invalid.
-			bool hasHit = NavMesh.SamplePosition(randomPosition, out navMeshHit, 5, 1 << NavMesh.GetAreaFromName("Walkable"));
+			NavMesh.SamplePosition(randomPosition, out navMeshHit, 5, 1 << NavMesh.GetAreaFromName("Walkable"));
 		}
 
 		// Moves at one unit per second along the input axes, without the navmesh agent.

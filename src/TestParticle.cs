@@ -26,8 +26,6 @@ public class TestParticle : MonoBehaviour {
 		{
 			if (rb)
 			{
-				Vector3 pos = collisionEvents[i].intersection;
-
 				// Pushes the hit body along each particle's velocity, scaled by ten.
 				Vector3 force = collisionEvents[i].velocity * 10;
 				rb.AddForce(force);
